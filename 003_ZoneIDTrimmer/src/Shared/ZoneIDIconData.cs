@@ -93,10 +93,8 @@ namespace ZoneIDTrimmer.Shared
         private int GetOverlatIconIndex()
         {
             int result;
-            // Compares the resolved path with the bare default file name, so this branch is taken
-            // only if the setting holds an absolute path equal to that name; a relative default
-            // has already been joined to the program location by then.
-            if (iconPath.Equals(defaultIconPath))
+            // The default icon file, resolved like iconPath, always takes its own index.
+            if (iconPath.Equals(Path.Combine(ProgramInfo.Instance.Location, defaultIconPath)))
             {
                 result = defaultIconIndex;
             }
