@@ -150,11 +150,20 @@ namespace ZoneIDTrimmer.Install
 		private void InternalUninstall(IDictionary savedState)
 		{
 			Context.LogMessage("InternalUninstall called.");
+
+			// Undo InternalInstall: unregister rootAssemblies[0], then remove all native images.
+			string targetDir = GetTargetDir();
+			InstallAssembly(regasmInstaller, Path.Combine(targetDir, rootAssemblies[0]), false);
+			foreach (string assembly in rootAssemblies)
+			{
+				InstallAssembly(ngenInstaller, Path.Combine(targetDir, assembly), false);
+			}
 		}
 
 		private void InternalRollback(IDictionary savedState)
 		{
 			Context.LogMessage("InternalRollback called.");
+			InternalUninstall(savedState);
 		}
 
 		/// <summary>
