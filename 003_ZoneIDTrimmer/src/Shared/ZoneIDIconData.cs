@@ -21,12 +21,12 @@ namespace ZoneIDTrimmer.Shared
         private ZoneIDIconData()
         {
             this.iconPriority = 0;
-            this.iconPath = this.GetOverlatIconPath();
+            this.iconPath = this.GetOverlayIconPath();
             // Must run after iconPath is set: the bytes are the UTF-16 encoding of that path, with
             // no terminating zero appended.
             this.iconBytes = this.GetIconBytes();
             // Reads iconPath, so it has to follow the path lookup.
-            this.iconIndex = this.GetOverlatIconIndex();
+            this.iconIndex = this.GetOverlayIconIndex();
             this.iconFlags = Convert.ToUInt32(ZoneIDIconFlags.ISIOI_ICONFILE);
             this.scanFilesPattern = this.GetScanFilesPattern();
             this.scanFilesLimit = this.GetScanFilesLimit();
@@ -79,7 +79,7 @@ namespace ZoneIDTrimmer.Shared
             return result;
         }
 
-        private string GetOverlatIconPath()
+        private string GetOverlayIconPath()
         {
             string result;
             result = ConfigManager.Instance.ReadValue<string>("OverlayIconPath", defaultIconPath);
@@ -90,7 +90,7 @@ namespace ZoneIDTrimmer.Shared
             return result;
         }
 
-        private int GetOverlatIconIndex()
+        private int GetOverlayIconIndex()
         {
             int result;
             // The default icon file, resolved like iconPath, always takes its own index.
