@@ -215,10 +215,9 @@ namespace ZoneIDTrimmer.Install
 
 		private string LoadState(IDictionary state, object key)
 		{
-			string str = key.ToString();
 			// Returns null when the key is absent. A value that is present but not a string makes
 			// the cast throw.
-			return state[str] as string ?? (string)state[str];
+			return (string)state[key.ToString()];
 		}
 	}
 }

@@ -108,8 +108,9 @@ namespace ZoneIDTrimmer.Shared
 		public string Version
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
-			get { return version.ToString(); }
-		}		/// <summary>
+			get { return version; }
+		}
+		/// <summary>
 		/// Angaben, wo das Programm installiert ist
 		/// </summary>
 		public string Location

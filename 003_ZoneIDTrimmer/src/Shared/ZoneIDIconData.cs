@@ -107,8 +107,7 @@ namespace ZoneIDTrimmer.Shared
 
         private byte[] GetIconBytes()
         {
-            var result = Encoding.Unicode.GetBytes(iconPath);
-            return result;
+            return Encoding.Unicode.GetBytes(iconPath);
         }
 
         private string GetScanFilesPattern()
